@@ -4,6 +4,7 @@ using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace CompetitorCollector
 {
@@ -60,5 +61,32 @@ namespace CompetitorCollector
         public bool secure = true;
         public bool httpOnly;
         public double expires;
+    }
+    static class Program {
+        [STAThread] static void Main(string[] args) {
+            var o = Options.Parse(args);
+            var w = new WebView2 { Dock = DockStyle.Fill, CreationProperties = new CoreWebView2CreationProperties { UserDataFolder = o.Profile } };
+            var f = new Form { Controls = { w } };
+            TaskCompletionSource<bool> t = null;
+            w.NavigationCompleted += (s, e) => t.TrySetResult(true);
+            f.Load += async (s, e) => {
+                await w.EnsureCoreWebView2Async();
+                var m = w.CoreWebView2.CookieManager;
+                foreach (var c in JsonConvert.DeserializeObject<CookieItem[]>(o.CookiesPath == null ? "[]" : File.ReadAllText(o.CookiesPath))) {
+                    var k = m.CreateCookie(c.name, c.value, c.domain, c.path);
+                    k.IsSecure = c.secure; k.IsHttpOnly = c.httpOnly;
+                    if (c.expires > 0) k.Expires = DateTimeOffset.FromUnixTimeSeconds((long)c.expires).UtcDateTime;
+                    m.AddOrUpdateCookie(k);
+                }
+                Directory.CreateDirectory(o.OutDir);
+                foreach (var q in JsonConvert.DeserializeObject<QueueItem[]>(File.ReadAllText(o.QueuePath))) {
+                    t = new TaskCompletionSource<bool>(); w.Source = new Uri(q.url); await t.Task;
+                    File.WriteAllText(Path.Combine(o.OutDir, q.watchId + ".html"), JsonConvert.DeserializeObject<string>(await w.ExecuteScriptAsync("document.documentElement.outerHTML")));
+                    if (!o.Quick) await Task.Delay(o.IntervalSec * 1000);
+                }
+                f.Close();
+            };
+            Application.Run(f);
+        }
     }
 }
